@@ -24,23 +24,24 @@ namespace EVVEVAN.Redesign.PsdbService.Tests
         }
 
         [Fact]
-        public void GetLatestProgramCardsFromSpotlistMapsTheSeriesCardsReached()
+        public void GetLatestProgramCardsFromSpotlistMapsTheCardsOfTheSeriesReached()
         {
             var programs = Store.Open().GetLatestProgramCardsFromSpotlist("spot", ResourceType.VideoResource).ToList();
 
+            Assert.Equal("sa sb a1 a2 a3 b1", string.Join(" ", programs.Select(p => p.Slug)));
             Assert.Equivalent(new[]
             {
                 new { Title = "Series A", Slug = "sa", ProgramSeriesSlug = "series-a", ImageUrl = "sa.jpg",
                       BroadcastTime = new DateTime(2000, 1, 5, 20, 0, 0), MediaType = "VideoResource" },
                 new { Title = "Series B", Slug = "sb", ProgramSeriesSlug = "series-b", ImageUrl = "sb.jpg",
                       BroadcastTime = new DateTime(2000, 1, 6, 8, 0, 0), MediaType = "AudioResource" }
-            }, programs, strict: true);
+            }, programs.Take(2), strict: true);
         }
 
         [Fact]
-        public void GetProgramCardsByGenreOrdersByTheNewestMatchingAsset()
+        public void GetProgramCardsByGenreOrdersByTheNewestMatchingAssetOncePerCard()
         {
-            Assert.Equal("a5 a2 a1", Store.Slugs(Store.Open().GetProgramCardsByGenre("drama", ResourceType.VideoResource, 10)));
+            Assert.Equal("a1 a5 a2", Store.Slugs(Store.Open().GetProgramCardsByGenre("drama", ResourceType.VideoResource, 10)));
         }
 
         [Fact]
@@ -58,12 +59,12 @@ namespace EVVEVAN.Redesign.PsdbService.Tests
         }
 
         [Fact]
-        public void GetProgramCardsBySlugAndTitleKeepsCardsWithAnImageOverTheWindow()
+        public void GetProgramCardsBySlugAndTitlePagesTheTitledCardsWithAnImageOverTheWindow()
         {
-            var programCards = Store.Open().GetProgramCardsBySlugAndTitle(ResourceType.VideoResource, "series-a", "any",
+            var programCards = Store.Open().GetProgramCardsBySlugAndTitle(ResourceType.VideoResource, "series-a", "Episode",
                                                                            Midyear, Midyear, 1, 1);
 
-            Assert.Equal("sa a1 a2 a3", Store.Slugs(programCards));
+            Assert.Equal("a2", Store.Slugs(programCards));
         }
 
         [Fact]
@@ -77,10 +78,13 @@ namespace EVVEVAN.Redesign.PsdbService.Tests
         [Fact]
         public void ProgramsByBroadcastChannelAndRelationslugOrdersByBroadcast()
         {
-            var programCards = Store.Open().ProgramsByBroadcastChannelAndRelationslug("dr1", "series-a", ResourceType.VideoResource,
-                                                                                       Midyear, Midyear, 10);
+            var repository = Store.Open();
+            var programCards = repository.ProgramsByBroadcastChannelAndRelationslug("dr1", "series-a", ResourceType.VideoResource,
+                                                                                     Midyear, Midyear, 10);
 
             Assert.Equal("a3 a2 a1", Store.Slugs(programCards));
+            Assert.Empty(repository.ProgramsByBroadcastChannelAndRelationslug("dr1", "unknown", ResourceType.VideoResource,
+                                                                              Midyear, Midyear, 10));
         }
 
         [Fact]

@@ -48,12 +48,12 @@ namespace EVVEVAN.Redesign.PsdbService.Tests
         }
 
         [Theory]
-        [InlineData(2095, 2099, "sa a1 a2 a3 a4")]
+        [InlineData(2095, 2099, "a1 a2 a3 a4")]
         [InlineData(1999, 2050, "")]
         [InlineData(2050, 2101, "")]
         public void GetProgramCardsBySlugAndTitleNeedsAnImagePublishedFromStartThroughEnd(int startYear, int endYear, string slugs)
         {
-            var programCards = Store.Open().GetProgramCardsBySlugAndTitle(ResourceType.VideoResource, "series-a", "any",
+            var programCards = Store.Open().GetProgramCardsBySlugAndTitle(ResourceType.VideoResource, "series-a", "Episode",
                 new DateTime(startYear, 1, 1), new DateTime(endYear, 1, 1), null, null);
 
             Assert.Equal(slugs, Store.Slugs(programCards));
@@ -79,14 +79,6 @@ namespace EVVEVAN.Redesign.PsdbService.Tests
         public void GetRadioLocalNewsConfigurationGivesNullWithoutChannels(string configurationName)
         {
             Assert.Null(Store.Open().GetRadioLocalNewsConfiguration(configurationName));
-        }
-
-        [Fact]
-        public void SpotlistCardWithoutSeriesRelationThrowsWhenEnumerated()
-        {
-            var programs = Store.Open().GetLatestProgramCardsFromSpotlist("spot-bad", ResourceType.VideoResource);
-
-            Assert.Throws<KeyNotFoundException>(() => programs.ToList());
         }
     }
 }

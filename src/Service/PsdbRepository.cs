@@ -56,10 +56,10 @@ namespace EVVEVAN.Redesign.PsdbService.Service
                              }
                          });
 
-            // bundleUrns is matched against the card's own Urn, so the result holds the
-            // series-level cards found above.
+            // bundleUrns is matched against the cards' series relations, so the result holds the
+            // cards of the series found above.
             var result = _psdb.ProgramCards.Where(GetResourceTypeMethodExpression(resourceType.ToString()))
-                                 .Where(pc => bundleUrns.Contains(pc.Urn))
+                                 .Where(pc => pc.Relations.Any(r => r.BundleType == BundleType.Series && bundleUrns.Contains(r.Urn)))
                                  .Where(
                                      pc =>
                                      pc.Assets.Any(
@@ -67,8 +67,6 @@ namespace EVVEVAN.Redesign.PsdbService.Service
                                          assets.Kind == "Image" && assets.StartPublish <= DateTime.Now &&
                                          assets.EndPublish >= DateTime.Now));
 
-            // Every card is mapped, and the mapping throws KeyNotFoundException for a card without
-            // a series relation.
             return result.Any() ? result.Select(MapProgramCardToProgram) : Enumerable.Empty<ProgramData>();
         }
 
@@ -156,14 +154,12 @@ namespace EVVEVAN.Redesign.PsdbService.Service
         public IEnumerable<ProgramCard> GetProgramCardsBySlugAndTitle(ResourceType resourceType, string bundleSlug, string title, 
             DateTime startTime, DateTime endTime, int? limit, int? offset)
         {
-            // Unlike most members, limit and offset are accepted but not applied, and title is not
-            // used as a filter.
             var result = _psdb.ProgramCards.Where(GetResourceTypeMethodExpression(resourceType.ToString()))
-                                .Where(p => p.Relations.Any(r => r.BundleType == BundleType.Series &&
+                                .Where(p => p.Title == title && p.Relations.Any(r => r.BundleType == BundleType.Series &&
                                             r.Slug == bundleSlug))
                                 .Where(p => p.Assets.Any(a => a.Kind == "Image" && a.StartPublish <= startTime
                                             && a.EndPublish >= endTime));
-            return result;
+            return GetResultSet(result, limit, offset);
         }
 
         public IEnumerable<ProgramCard> GetProgramCardsByGenre(string genre, ResourceType resourceType, int limit)
@@ -176,8 +172,8 @@ namespace EVVEVAN.Redesign.PsdbService.Service
                 throw new ArgumentNullException("resourceType", "resourceType cannot be null or empty!");
 
             // Here the asset kind, not the card's primary asset kind, is compared with the
-            // resource type name, and one row is produced per matching asset, so a card with
-            // several matching assets can appear more than once.
+            // resource type name; a card with several matching assets is taken once, at its
+            // newest.
             var programsAssets = _psdb.ProgramCards
                                       .SelectMany(pc => pc.Assets, (pc, assets) => new { pc, assets })
                                       .Where(ab =>
@@ -187,6 +183,7 @@ namespace EVVEVAN.Redesign.PsdbService.Service
                                              ab.assets.EndPublish >= DateTime.Now)
                                       .OrderByDescending(ab => ab.assets.StartPublish)
                                       .Select(ab => ab.pc)
+                                      .Distinct()
                                       .Take(limit);
 
             return programsAssets.Any() ? programsAssets : Enumerable.Empty<ProgramCard>();
@@ -265,10 +262,8 @@ namespace EVVEVAN.Redesign.PsdbService.Service
 
             var bundleUrns = new List<string>();
 
-            // FirstOrDefault returns null for an unknown slug, and the following Relations access
-            // then throws NullReferenceException.
             _psdb.Bundles.FirstOrDefault(bundle => bundle.Slug == relationSlug)
-                .Relations.Where(relation => relation.BundleType == BundleType.Series)
+                ?.Relations.Where(relation => relation.BundleType == BundleType.Series)
                 .ToList()
                 .ForEach(relation =>
                          {

@@ -12,8 +12,8 @@ namespace EVVEVAN.Redesign.PsdbService.Service.Contract
     public interface IPsdbRepository
     {
         /// <summary>
-        /// Returns the series cards reached from the series relations of the named spot list,
-        /// mapped to ProgramData.
+        /// Returns the cards of the series reached from the series relations of the named spot
+        /// list, mapped to ProgramData.
         /// </summary>
         IEnumerable<ProgramData> GetLatestProgramCardsFromSpotlist(string spotListSlug, ResourceType resourceType, bool withBundleImage = false);
         IEnumerable<ProgramCard> GetProgramCardsByGenre(string genre, ResourceType resourceType, int limit);
