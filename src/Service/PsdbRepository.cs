@@ -22,10 +22,10 @@ namespace EVVEVAN.Redesign.PsdbService.Service
         {
             // The store address comes only from the MuServiceUri app setting; a missing or empty
             // value stops construction.
-            var _mUserviceUri = ConfigurationManager.AppSettings["MuServiceUri"];
-            if (string.IsNullOrEmpty(_mUserviceUri))
+            var muServiceUri = ConfigurationManager.AppSettings["MuServiceUri"];
+            if (string.IsNullOrEmpty(muServiceUri))
                 throw new ConfigurationErrorsException("MuServiceUri key is not set in web.config, please fix it.");
-            _psdb = new MUDataContext(_mUserviceUri);
+            _psdb = new MUDataContext(muServiceUri);
         }
 
         public IEnumerable<ProgramData> GetLatestProgramCardsFromSpotlist(string spotListSlug, ResourceType resourceType,
@@ -63,9 +63,9 @@ namespace EVVEVAN.Redesign.PsdbService.Service
                                  .Where(
                                      pc =>
                                      pc.Assets.Any(
-                                    assets =>
-                                         assets.Kind == "Image" && assets.StartPublish <= DateTime.Now &&
-                                         assets.EndPublish >= DateTime.Now));
+                                    asset =>
+                                         asset.Kind == "Image" && asset.StartPublish <= DateTime.Now &&
+                                         asset.EndPublish >= DateTime.Now));
 
             return result.Any() ? result.Select(MapProgramCardToProgram) : Enumerable.Empty<ProgramData>();
         }
@@ -174,19 +174,19 @@ namespace EVVEVAN.Redesign.PsdbService.Service
             // Here the asset kind, not the card's primary asset kind, is compared with the
             // resource type name; a card with several matching assets is taken once, at its
             // newest.
-            var programsAssets = _psdb.ProgramCards
-                                      .SelectMany(pc => pc.Assets, (pc, assets) => new { pc, assets })
+            var programCards = _psdb.ProgramCards
+                                      .SelectMany(pc => pc.Assets, (pc, asset) => new { pc, asset })
                                       .Where(ab =>
-                                             ab.assets.Kind == resourceType.ToString() &&
+                                             ab.asset.Kind == resourceType.ToString() &&
                                              ab.pc.OnlineGenreText == genre &&
-                                             ab.assets.StartPublish <= DateTime.Now &&
-                                             ab.assets.EndPublish >= DateTime.Now)
-                                      .OrderByDescending(ab => ab.assets.StartPublish)
+                                             ab.asset.StartPublish <= DateTime.Now &&
+                                             ab.asset.EndPublish >= DateTime.Now)
+                                      .OrderByDescending(ab => ab.asset.StartPublish)
                                       .Select(ab => ab.pc)
                                       .Distinct()
                                       .Take(limit);
 
-            return programsAssets.Any() ? programsAssets : Enumerable.Empty<ProgramCard>();
+            return programCards.Any() ? programCards : Enumerable.Empty<ProgramCard>();
         }
 
         public IEnumerable<ProgramCard> GetLatestProgramCardsFromBundle(string bundleSlug, 
@@ -303,11 +303,11 @@ namespace EVVEVAN.Redesign.PsdbService.Service
             return result;
         }
 
-        private Expression<Func<ProgramCard, bool>> GetResourceTypeMethodExpression(string predicate)
+        private Expression<Func<ProgramCard, bool>> GetResourceTypeMethodExpression(string resourceType)
         {
             // The returned expression is translated by the store provider, so it must stay a
             // simple comparison it understands.
-            return p => p.PrimaryAssetKind == predicate;
+            return p => p.PrimaryAssetKind == resourceType;
         }
     }
 }
