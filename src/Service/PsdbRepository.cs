@@ -75,10 +75,9 @@ namespace EVVEVAN.Redesign.PsdbService.Service
             if(string.IsNullOrEmpty(slug))
                 throw new ArgumentNullException("slug", "slug cannot be null or empty!");
 
-            // ChannelType is compared as an int on both sides so the store sees plain numbers; a
-            // null isDrChannel matches only bundles whose DrChannel is null.
+            // A null isDrChannel matches only bundles whose DrChannel is null.
             var result =  _psdb.Bundles
-                                .Where(bundle => bundle.Slug == slug && (int)bundle.ChannelType == (int)channelType)
+                                .Where(bundle => bundle.Slug == slug && bundle.ChannelType == channelType)
                                 .Where(bundle => bundle.DrChannel == isDrChannel);
 
             return result;
